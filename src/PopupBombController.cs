@@ -130,7 +130,7 @@ public class PopupBombController : PopupBaseController{
 			GI_MovieImage.gameObject.SetActive(false);
 			PV_AdsCon.GI_Enabled = true;
 			// These reward amounts must match add_bomb in FinishMovieHandler.
-			if(GL_Prefs.GL_PurchaseLevelSuper == true){
+			if(GL_Prefs.GL_PurchaseLevelMax == true){
 				GI_MovieAddText.text = "BOMB + 8";
 			}
 			else{
@@ -282,8 +282,8 @@ public class PopupBombController : PopupBaseController{
 
 		//報酬反映.
 		int add_bomb = 7;
-		// Super level gives 8 bombs instead of 7, matching the label set in SetPanelContents.
-		if(GL_Prefs.GL_PurchaseLevelSuper == true){
+		// The level-max purchase gives 8 bombs instead of 7, matching the label set in SetPanelContents.
+		if(GL_Prefs.GL_PurchaseLevelMax == true){
 			add_bomb = 8;
 		}
 

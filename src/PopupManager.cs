@@ -60,7 +60,7 @@ public class PopupManager : MonoBehaviour
 	
 	private bool PV_IsInit;
 	private PopupBaseController PV_CurrentPanel;
-	private PopupBaseController[] PV_Popup;
+	protected PopupBaseController[] PV_Popup;
 	private POPUP_TYPE PV_NextPopupType;
 
 	//■初期化処理
@@ -88,6 +88,15 @@ public class PopupManager : MonoBehaviour
 		GL_MyGroup.alpha = 0;
 		GL_MyGroup.interactable = false;
 
+		InitPanels ();
+
+		GI_TapBackDisabler.gameObject.SetActive (false);
+		GI_TapForeDisabler.gameObject.SetActive (false);
+	}
+
+	//■パネル表を作る (a subclass builds its own table)
+	protected virtual void InitPanels ( )
+	{
 		// Table order does not follow POPUP_TYPE. OpenPanel finds panels by their GL_PopupType,
 		// and the size must match the 15 entries.
 		PV_Popup = new PopupBaseController[15];
@@ -124,9 +133,6 @@ public class PopupManager : MonoBehaviour
 		PV_Popup[14].InitPanel( GL_SceneMan, GL_Prefs, this, GL_MyGroup, POPUP_TYPE.ADMOB_RECT);
 
 		GL_PauseCon = GI_PausePanel.GetComponent<PopupPauseController> ();
-
-		GI_TapBackDisabler.gameObject.SetActive (false);
-		GI_TapForeDisabler.gameObject.SetActive (false);
 	}
 
 	//■指定したタイプのパネルをオープンする

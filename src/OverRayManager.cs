@@ -264,7 +264,7 @@ public class OverRayManager : MonoBehaviour
 			}
 			
 			// bomb animation
-			if((GL_GameMan.GL_Prefs.GL_BombPosition == BOMB_POS.NONE) || (GL_GameMan.GL_Prefs.GL_BombPosition == BOMB_POS.BOTH)) {
+			if((GL_GameMan.GL_Prefs.GL_BombPosition == BOMB_POS.LEFT) || (GL_GameMan.GL_Prefs.GL_BombPosition == BOMB_POS.BOTH)) {
 				if(GI_BombLeft.transform.localScale.x < 1.0f){
 					GI_BombLeft.transform.DOScale(new Vector3(1.0f, 1.0f, 1.0f), DEF_OPEN_DURATION);
 				}

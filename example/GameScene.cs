@@ -115,11 +115,12 @@ namespace Example
             robo.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
             robo.GetComponent<CircleCollider2D>().radius = 2;          // 1 unit at the robot's scale 0.5
             robo.AddComponent<BitRoboAnimeController>();
-            StageFloorController floor = Add<StageFloorController>(gameTop.transform, "Floor");
-            floor.transform.localPosition = new Vector3(0, -9.5f, 0);
+            // The floor goes with the robot: once it is destroyed, the balls fall on until a continue clears them.
+            StageFloorController floor = Add<StageFloorController>(robo.transform, "Floor");
+            floor.transform.localPosition = new Vector3(0, -5, 0);       // world y -9.5
             BoxCollider2D floorBox = floor.gameObject.AddComponent<BoxCollider2D>();
             floorBox.isTrigger = true;
-            floorBox.size = new Vector2(40, 1);
+            floorBox.size = new Vector2(80, 2);                          // 40 x 1 at the robot's scale
             StageHardController hard = Share(Add<StageHardController>(gameTop.transform, "HardStageTop"));
             hard.transform.localPosition = new Vector3(0, 1.5f, 0);
             GameObject measure = Add(gameTop.transform, "MeasureAnchor");
@@ -173,6 +174,7 @@ namespace Example
             gm.GI_FullScrAds = fullScr.gameObject;
             gm.GI_ExitPanel = Popups.GI_ExitPanel;
             gm.GI_GameOverPanel = Popups.GI_GameOverPanel;
+            gm.GI_RankGameOverText = Popups.GI_GameOverPanel.GetComponent<PopupGmOverController>().GI_RankText;   // the rank, once loaded
             gm.GI_LoginPanel = Popups.GI_BonusPanel;
             gm.GI_RectAdsPanel = Popups.GI_AdMobPanel;
             gm.GI_PopupHowTo = Popups.GI_HowToPanel.GetComponent<PopupHowToController>();
@@ -400,7 +402,7 @@ namespace Example
                 gm.GI_AdsPanel = (RectTransform)ads.transform;
                 gm.GI_ScopeTop = (RectTransform)t.Find("ScopeTop");
                 gm.GI_ScorePanel = score.GetComponent<Image>();
-                foreach (string n in new[] { "ScoreTitle", "ScoreTitleHigh", "ScoreText", "StarText", "RankTitle", "RankTitleHigh", "RankText", "RankGameOverText" })
+                foreach (string n in new[] { "ScoreTitle", "ScoreTitleHigh", "ScoreText", "StarText", "RankTitle", "RankTitleHigh", "RankText" })
                     typeof(GameManager).GetField("GI_" + n).SetValue(gm, Add<Text>(score.transform, n));
                 gm.GI_BombLeftButton = bombs[0];
                 gm.GI_BombRightButton = bombs[1];
@@ -464,6 +466,7 @@ namespace Example
             foreach (string e in new[] { "Effect", "Effect2" }) Add<Image>(bomb.GI_PayButton.transform, e);
             over.GI_MovieButton = AdsButton(over.transform, "MovieButton");
             over.GI_PowUpCanvas = powerUp.GetComponent<Canvas>();
+            over.GI_RankText = Add<Text>(over.transform, "RankText");
             howTo.GI_PowUpCanvas = powerUp.GetComponent<Canvas>();
             login.GI_Bonus2xButton = AdsButton(login.transform, "Bonus2xButton");
             login.GI_Bonus2xText = Add<Text>(login.GI_Bonus2xButton.transform, "Bonus2xText");

@@ -1049,9 +1049,9 @@ public class GameManager : SceneBase
 
         if(GI_TestMode == true)
         {
-            // Test mode loads stage parameters by index; StageNumber - 2 gives 0-based index one
-            // stage below the value set in the inspector.
-            PV_StageMan.UpdateStageParameter((int)GI_TestParam.StageNumber - 2);   // テスト用パラメータ
+            // StageNumber is a PATH_INDEX (STAGE_01 = 2): the game starts at that stage (1..9),
+            // whose parameters StageLoop loads with UpdateStageParameter(GL_StageNumber - 1).
+            GL_StageNumber = (int)GI_TestParam.StageNumber - 1;   // テスト用パラメータ
 
             GL_LockOnMax    = GI_TestParam.LockOnMax;
             GL_MissileSpeed = GI_TestParam.MissileSpeed;

@@ -50,6 +50,7 @@ public class MissileController : MonoBehaviour
         GL_BitRobo = bitrobo;
         GL_Target = null;
         GL_Enable = false;
+        GI_Mover.GetComponent<MissileCollider>().InitMissileCollider(this);
         gameObject.SetActive(false);
     }
 
@@ -62,6 +63,7 @@ public class MissileController : MonoBehaviour
         GL_Target = target;
         GL_Speed = speed;
         GL_BallCon = GL_Target.GetComponent<BitBallController>();
+        GI_Mover.GetComponent<MissileCollider>().SetTarget(target);
 
         PV_Forward = Vector3.zero;
         // Resets the mover offset so each shot starts at the robo's position.
@@ -75,6 +77,7 @@ public class MissileController : MonoBehaviour
         GL_Enable = false;
         GL_Target = null;
         GL_BallCon = null;
+        GI_Mover.GetComponent<MissileCollider>().RemoveTarget();
         gameObject.SetActive(false);
     }
 

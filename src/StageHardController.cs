@@ -347,8 +347,8 @@ public class StageHardController : MonoBehaviour
             {
                 // Hit Point
                 stStagePin com = PV_ArrShield[ii];
-                // HitPoint is 3 and DEF_EFFECT_COUNT is 10, so every hit destroys the pin at once.
-                com.HitPoint -= DEF_EFFECT_COUNT;
+                // Each hit takes one of the pin's 3 points, so it breaks on the third hit.
+                com.HitPoint -= 1;
                 // A pin that is already broken but still fading goes through this branch again
                 // when hit.
                 if (com.HitPoint <= 0)

@@ -110,10 +110,12 @@ namespace Example
             stage.GI_StageTop = Add(stage.transform, "StageTop");
             BuildStagePieces(stage.GI_StageTop.transform);
             GameObject ballTop = Add(gameTop.transform, "BitBallTop");
-            GameObject robo = Add(gameTop.transform, "BitRobo", typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
+            GameObject robo = Add(gameTop.transform, "BitRobo", typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D));
             robo.transform.localPosition = new Vector3(0, -7, 0);
             robo.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-            robo.GetComponent<CircleCollider2D>().radius = 2;          // 1 unit at the robot's scale 0.5
+            // The stage floor leads every ball down to the robot; without bounces, the robot's collider spans
+            // the width balls fall in (7 x 2 units at its scale 0.5).
+            robo.GetComponent<BoxCollider2D>().size = new Vector2(14, 4);
             robo.AddComponent<BitRoboAnimeController>();
             // The floor goes with the robot: once it is destroyed, the balls fall on until a continue clears them.
             StageFloorController floor = Add<StageFloorController>(robo.transform, "Floor");

@@ -167,9 +167,6 @@ namespace DG.Tweening
 
         public static Sequence Sequence() => new Sequence();
 
-        public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            F(null, () => getter(), x => setter(x), endValue, duration);
-
         static void Update()
         {
             foreach (Tween t in s_Tweens.ToArray())
@@ -237,8 +234,6 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t) => s.Add(s.m_Duration, t);
         public static Sequence Join(this Sequence s, Tween t) => s.Add(s.m_Last, t);
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) => s.Add(atPosition, t);
-        public static Sequence AppendInterval(this Sequence s, float interval) { s.m_Last = s.m_Duration; s.m_Duration += interval; return s; }
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback) => s.Append(DOTween.To(() => 0, x => { }, 0, 0).OnComplete(callback));
     }
 
     public static class TweenExtensions
@@ -246,7 +241,6 @@ namespace DG.Tweening
         public static T Play<T>(this T t) where T : Tween { t.m_Playing = true; return t; }
         public static T Pause<T>(this T t) where T : Tween { t.m_Playing = false; return t; }
         public static void Kill(this Tween t, bool complete = false) => t.End(complete);
-        public static void Complete(this Tween t) => t.End(true);
         public static bool IsPlaying(this Tween t) => t.m_Active && t.m_Playing;
 
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1)

@@ -23,7 +23,6 @@ namespace GoogleMobileAds.Api
     {
         public static readonly AdSize Banner = new AdSize(320, 50);
         public static readonly AdSize MediumRectangle = new AdSize(300, 250);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);   // full width, height chosen by the device
         public AdSize(int width, int height) { Width = width; Height = height; }
         public int Width { get; }
         public int Height { get; }
@@ -75,8 +74,6 @@ namespace GoogleMobileAds.Api
             Debug.Log("InterstitialAd.LoadAd(" + m_UnitId + ")");
             Later(() => { m_Loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); });
         }
-
-        public bool IsLoaded() => m_Loaded;
 
         // Only a loaded ad shows; it is used up by showing.
         public void Show()

@@ -13,7 +13,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying => m_Playing && !m_Paused && clip != null;
         // Stand-in only: the last clip given to PlayOneShot, for hosts and tests.
         public AudioClip LastOneShot { get; private set; }

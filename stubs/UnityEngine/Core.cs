@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float unscaledTime => (float)s_Unscaled;
         public static float deltaTime => s_Delta;
         public static float unscaledDeltaTime => EngineHost.FrameTime;
-        public static float fixedDeltaTime => s_Delta;
         public static int frameCount => s_Frame;
         public static float timeScale { get => s_Scale; set => s_Scale = value; }
 
@@ -40,7 +39,6 @@ namespace UnityEngine
         public static bool isDebugBuild => EngineHost.DebugBuild;
         public static void Log(object message) => EngineHost.Write(message?.ToString() ?? "Null");
         public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message) => EngineHost.Write("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => EngineHost.Write("Error: " + (message ?? "Null"));
         public static void LogException(Exception exception) => EngineHost.Write("Exception: " + exception);
     }
@@ -48,7 +46,6 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
@@ -73,8 +70,6 @@ namespace UnityEngine
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Home = 278, Menu = 319 }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 

@@ -62,7 +62,6 @@ namespace UnityEngine
             Resetting?.Invoke();
         }
 
-        public static void RunFrames(int count) { for (int i = 0; i < count; i++) Step(); }
         public static void RunSeconds(float seconds)
         {
             for (int i = (int)Math.Ceiling(seconds * 60 - 1e-4); i > 0 && !QuitRequested; i--) Step();

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> m_Calls = new List<Delegate>();
-        public void RemoveAllListeners() => m_Calls.Clear();
         internal void Add(Delegate d) => m_Calls.Add(d);
         internal void Remove(Delegate d) => m_Calls.RemoveAll(c => c.Equals(d));
         internal Delegate[] Calls => m_Calls.ToArray();

@@ -30,7 +30,6 @@ namespace UnityEngine
             get => m_Enabled;
             set { if (m_Enabled != value) { m_Enabled = value; EnabledChanged(); } }
         }
-        public bool isActiveAndEnabled => m_Enabled && m_GameObject.activeInHierarchy;
         internal virtual void EnabledChanged() { }
     }
 
@@ -122,8 +121,6 @@ namespace UnityEngine
             if (c.Advance()) EngineHost.s_Coroutines.Add(c);
             return c;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopAllCoroutines() => EngineHost.s_Coroutines.ForEach(c => { if (ReferenceEquals(c.m_Owner, this)) c.m_Done = true; });
     }
 
     public class YieldInstruction { }

@@ -88,7 +88,6 @@ namespace UnityEngine
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
         public float bounciness { get; set; }
-        public float friction { get; set; } = 0.4f;
     }
 
     public abstract class Collider2D : Behaviour
@@ -149,6 +148,5 @@ namespace UnityEngine
         public Collider2D otherCollider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 }

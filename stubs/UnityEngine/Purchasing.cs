@@ -17,9 +17,8 @@ namespace UnityEngine.Purchasing
 
     public class Product
     {
-        internal Product(string id, string transactionID) { definition = new ProductDefinition(id); this.transactionID = transactionID; }
+        internal Product(string id) { definition = new ProductDefinition(id); }
         public ProductDefinition definition { get; }
-        public string transactionID { get; }
     }
 
     // Stand-in helper (not Unity API), for tests only: nothing else marks a product paid.
@@ -56,7 +55,7 @@ namespace UnityEngine.Purchasing
             {
                 if (this == null) return;
                 if (StandInStore.s_Paid.Contains(productId)) Complete();
-                else onPurchaseFailed.Invoke(new Product(productId, null), PurchaseFailureReason.UserCancelled);
+                else onPurchaseFailed.Invoke(new Product(productId), PurchaseFailureReason.UserCancelled);
             });
         }
 
@@ -71,6 +70,6 @@ namespace UnityEngine.Purchasing
             });
         }
 
-        void Complete() => onPurchaseComplete.Invoke(new Product(productId, "stand-in-" + productId));
+        void Complete() => onPurchaseComplete.Invoke(new Product(productId));
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         Vector3[] m_Positions = { Vector3.zero, new Vector3(0, 0, 1) };
-        public int positionCount { get => m_Positions.Length; set => System.Array.Resize(ref m_Positions, value); }
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
         public Vector3 GetPosition(int index) => m_Positions[index];
     }

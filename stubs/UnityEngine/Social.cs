@@ -8,7 +8,6 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface IUserProfile
     {
-        string userName { get; }
         string id { get; }
     }
 
@@ -20,9 +19,7 @@ namespace UnityEngine.SocialPlatforms
 
     public interface IScore
     {
-        string leaderboardID { get; set; }
         long value { get; set; }
-        string formattedValue { get; }
         string userID { get; }
         int rank { get; }
     }
@@ -50,7 +47,6 @@ namespace UnityEngine
     {
         sealed class LocalUser : ILocalUser
         {
-            public string userName => "Player";
             public string id => "local-player";
             public bool authenticated { get; internal set; }
             public void Authenticate(Action<bool, string> callback) =>
@@ -59,9 +55,7 @@ namespace UnityEngine
 
         sealed class Score : IScore
         {
-            public string leaderboardID { get; set; }
             public long value { get; set; }
-            public string formattedValue => value.ToString();
             public string userID { get; internal set; }
             public int rank { get; internal set; }
         }
@@ -88,7 +82,7 @@ namespace UnityEngine
         public static void LoadScores(string leaderboardID, Action<IScore[]> callback) => StandInQueue.Later(() =>
         {
             IScore[] list = !s_User.authenticated || !s_Boards.TryGetValue(leaderboardID, out var best) ? new IScore[0]
-                : best.OrderByDescending(p => p.Value).Select((p, i) => (IScore)new Score { leaderboardID = leaderboardID, userID = p.Key, value = p.Value, rank = i + 1 }).ToArray();
+                : best.OrderByDescending(p => p.Value).Select((p, i) => (IScore)new Score { userID = p.Key, value = p.Value, rank = i + 1 }).ToArray();
             callback?.Invoke(list);
         });
 

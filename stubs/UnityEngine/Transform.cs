@@ -1,10 +1,9 @@
 // Stand-in for UnityEngine.Transform / RectTransform (Unity engine): parent/child hierarchy with local and world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_LocalPosition, m_LocalScale = Vector3.one;
         internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -76,7 +75,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform { }

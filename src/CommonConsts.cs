@@ -127,11 +127,11 @@ public static class CommonConsts
 	//============================================================
 	//ビットボールの番号 (1..15)
 	//Only numbers the switches can make: the chapter's bits, at most 3 in EASY and 4 otherwise
-	//(a HEXA chapter always has 4). 0 is never used: an all-off panel would match it.
+	//(a HEXA chapter always has 4; HARD's game always uses its 4). 0 is never used: an all-off panel would match it.
 	//============================================================
 	public static int GetBallNumber(ChapterParameter param, GAME_MODE mode, int mainStage, int stage, bool isBonus)
 	{
-		int bits = (int)param.BitType;
+		int bits = (mode == GAME_MODE.HARD && param.Type == CHAPTER_TYPE.GAME) ? 4 : (int)param.BitType;
 		int max = (mode == GAME_MODE.EASY && param.HexaMode == false) ? 3 : 4;
 		if (bits > max)
 			bits = max;

@@ -165,7 +165,9 @@ public class GameTests
             p.Game.GL_StageNumber = 7;      // the 10 s of stage 1 then open stage 8, the shield
             var pins = p.Scene.FindAll("ShieldTop").Single().GetComponentsInChildren<Transform>(true)
                 .Where(t => t.CompareTag("HARD-BROKEN")).Select(t => t.gameObject.AddComponent<HitCounter>()).ToArray();
-            p.Wait(11);
+            int top = 0;                    // HARD's balls use all 4 switches of its panel
+            for (int i = 0; i < 44; i++, p.Wait(0.25f)) top = p.Balls.Select(b => b.GL_BallNumber).Append(top).Max();
+            Assert.True(top > 3);
             Assert.Equal(8, p.Game.GL_StageNumber);
             Assert.Contains(pins, c => c.gameObject.activeSelf);
 

@@ -22,7 +22,11 @@ public class PopupReviewController : PopupBaseController
 	//■レビューボタンのタップイベント処理
 	private void TapReviewButton ( )
 	{
+#if UNITY_ANDROID
+		Application.OpenURL ("market://details?id=" + Application.identifier);
+#else
 		ReviewController.OpeniOSReviewWindow ();
+#endif
 		GL_Prefs.SetPrefsReviewDayTime ();
 		ClosePopupPanel ();
 	}

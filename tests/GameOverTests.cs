@@ -177,6 +177,7 @@ public class GameOverTests
             p.Wait(1);
             Assert.True(OnTitle(p));
             Assert.False(p.Prefs.GL_IsReview);
+            Assert.DoesNotContain("OpenURL", p.Output.ToString());
 
             p.Tap("PlayButton");
             Shoot(p);
@@ -184,6 +185,7 @@ public class GameOverTests
             p.Wait(1.5f);
             Close(p);
             p.Tap("ReviewButton");
+            Assert.Contains("log: OpenURL: market://details?id=" + Application.identifier, p.Output.ToString());   // the store page
             p.Wait(1);
             Assert.True(OnTitle(p));
             Assert.True(p.Prefs.GL_IsReview);

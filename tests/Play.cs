@@ -13,6 +13,7 @@ public sealed class Play : IDisposable
     public readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N") + ".prefs");
     public GameScene Scene { get; private set; }
     public CommandPlayer Player { get; private set; }
+    public readonly StringWriter Output = new StringWriter();      // the replies and log lines the player saw
     public GameManager Game => Scene.Game;
     public PlayerPrefsManager Prefs => Scene.Prefs;
 
@@ -20,7 +21,7 @@ public sealed class Play : IDisposable
     public Play Start(int seed = 1)
     {
         Scene = GameScene.Load(PrefsPath, seed);
-        Player = new CommandPlayer(Scene, new StringWriter());
+        Player = new CommandPlayer(Scene, Output);
         Player.Begin();
         return this;
     }

@@ -46,6 +46,7 @@ namespace UnityEngine
     public static class Application
     {
         public static bool isEditor => false;
+        public static string identifier => "com.example.bitgame";     // a placeholder application id
         public static SystemLanguage systemLanguage => EngineHost.SystemLanguage;
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;

@@ -336,7 +336,7 @@ public class BitBallController : MonoBehaviour
 
         gameObject.SetActive( true );
         GI_ContentTop.SetActive( true );
-        GI_Shadow.SetActive( false );
+        GI_Shadow.SetActive( true );
         GI_ContentTop.transform.localPosition = gameObject.transform.localPosition;
         GI_Shadow.transform.localPosition = gameObject.transform.localPosition + PV_ShadowPos;
 

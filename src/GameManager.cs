@@ -1647,10 +1647,9 @@ public class GameManager : SceneBase
 
                 if((boost_cnt >= GL_ChapterParam.BoostInterval) || (force_flg == true))
                 {
-                    // The result is stored in both count and boost. If the roll gives 0, count
-                    // stays 0 and nothing spawns this interval; the counters are kept, so the next
-                    // try comes sooner.
-                    int boost = count = CommonConsts.GetBoostIsFire(GL_ChapterParam.BoostRate, GL_ChapterParam.BoostCount, force_flg);
+                    // If the roll gives 0, the normal count spawns this interval; the counters are
+                    // kept, so the next try comes sooner.
+                    int boost = CommonConsts.GetBoostIsFire(GL_ChapterParam.BoostRate, GL_ChapterParam.BoostCount, force_flg);
 
                     // ビットを生成する場合は,カウントをリセット
                     if(boost > 0)

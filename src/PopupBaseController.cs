@@ -87,7 +87,7 @@ public class PopupBaseController : MonoBehaviour {
 			// When already initialized, only the references above are refreshed.
 			return;
 		}
-		PV_IsInit = false;
+		PV_IsInit = true;
 
 		//初期化関数呼び出し.
 		InitPanelType();

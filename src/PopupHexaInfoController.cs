@@ -101,7 +101,8 @@ public class PopupHexaInfoController : PopupBaseController
 		SetBallNumber (PV_Number);
 
 		// The cursor is put back at its start point before the tween. SetLoops(-1) repeats the
-		// move from (160,-80) to (100,-50) forever, and the tween is not killed on close.
+		// move from (160,-80) to (100,-50) until the next opening or the close button kills it.
+		GI_DragCursor.rectTransform.DOKill();
 		GI_DragCursor.rectTransform.localPosition = new Vector3( 160f, -80f, 0f );
 		GI_DragCursor.rectTransform.DOLocalMove( new Vector3( 100f, -50f, 0f ), 0.8f).SetLoops( -1 ).SetDelay( 0.3f );
 	}
@@ -110,6 +111,7 @@ public class PopupHexaInfoController : PopupBaseController
 	void	TapCloseButton()
 	{
 		PV_IsEnabled = false;
+		GI_DragCursor.rectTransform.DOKill();
 
 		ClosePopupPanel();
 	}

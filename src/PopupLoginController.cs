@@ -78,6 +78,7 @@ public class PopupLoginController : PopupBaseController
 		}
 		else
 		{
+			PV_IsFirst = false;
 			GI_FirstPanel.gameObject.SetActive (false);
 			GI_BonusPanel.gameObject.SetActive (true);
 			GL_BonusPoint = CommonConsts.GetLoginBonus(GL_Prefs.GL_LockOnCount, GL_Prefs.GL_MissileSpeed);

@@ -71,6 +71,11 @@ public class StageHardController : MonoBehaviour
                 for(int ii=0; ii<PV_ArrShield.Count; ii++)
                 {
                     stStagePin com = PV_ArrShield[ii];
+                    // A broken pin keeps its break tween's scale.
+                    if (com.Enabled == false)
+                    {
+                        continue;
+                    }
                     float y = com.ScaleY;
                     float xx = 0.75f;
                     if (com.ScaleDir == true)
@@ -292,20 +297,20 @@ public class StageHardController : MonoBehaviour
                 break;
             case PINS_TYPE.BROKEN_SHIELD_01:
                 SetFormShield_01();
-                // The pulse starts only after 0.4 s so it does not fight the appear scale tween.
-                Invoke("StartPinScale", 0.4f);
+                // The pulse starts after 1 s, once the appear tweens (0.6 s plus ripple delay) end.
+                Invoke("StartPinScale", 1.0f);
                 break;
             case PINS_TYPE.BROKEN_SHIELD_02:
                 SetFormShield_02();
-                Invoke("StartPinScale", 0.4f);
+                Invoke("StartPinScale", 1.0f);
                 break;
             case PINS_TYPE.BROKEN_SHIELD_03:
                 SetFormShield_03();
-                Invoke("StartPinScale", 0.4f);
+                Invoke("StartPinScale", 1.0f);
                 break;
             case PINS_TYPE.BROKEN_SHIELD_04:
                 SetFormShield_04();
-                Invoke("StartPinScale", 0.4f);
+                Invoke("StartPinScale", 1.0f);
                 break;
         }
     }
@@ -330,6 +335,7 @@ public class StageHardController : MonoBehaviour
             case PINS_TYPE.BROKEN_SHIELD_03:
             case PINS_TYPE.BROKEN_SHIELD_04:
                 TerminateShield();
+                CancelInvoke("StartPinScale");
                 // Stops the pulse, which would otherwise overwrite the hide shrink tween's scale.
                 PV_IsShield = false;
                 break;
@@ -349,9 +355,9 @@ public class StageHardController : MonoBehaviour
                 stStagePin com = PV_ArrShield[ii];
                 // Each hit takes one of the pin's 3 points, so it breaks on the third hit.
                 com.HitPoint -= 1;
-                // A pin that is already broken but still fading goes through this branch again
-                // when hit.
-                if (com.HitPoint <= 0)
+                // Only the hit that takes the last point breaks the pin; a pin still fading out is
+                // not broken again.
+                if (com.HitPoint == 0)
                 {
                     com.Enabled = false;
                     if (PV_SoundInterval > 0.05f)

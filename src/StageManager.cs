@@ -340,11 +340,10 @@ public class StageManager : MonoBehaviour
 		Color		color	= new Color(1,1,1,1);
 		int			_id		= mainstage;
 
-		// Stages 10 and up wrap by tens, e.g. 23 becomes 3, so cases 10 and 11 are reachable only
-		// for those two values.
-		if(_id >= 10)
+		// Stages 12 and up wrap by twelves, e.g. 23 becomes 11, so the colours repeat in turn.
+		if(_id >= 12)
 		{
-			_id				= mainstage % 10;
+			_id				= mainstage % 12;
 		}
 
 		switch(_id)

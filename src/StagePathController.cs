@@ -209,6 +209,12 @@ public class StagePathController : MonoBehaviour
 		//------------------------------------------------------
 		if(anime == false)
 		{
+			// A move still tweening would overwrite the pose set here.
+			if (PV_MainSeq != null)
+				PV_MainSeq.Kill(false);
+			if (PV_SubSeq != null)
+				PV_SubSeq.Kill(false);
+
 			GI_Target.transform.localPosition		= PV_ArrPath[idx].Position;
 			GI_Target.transform.localEulerAngles	= PV_ArrPath[idx].Rotation;
 

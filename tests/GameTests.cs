@@ -54,6 +54,7 @@ public class GameTests
             Assert.Equal("GAME_NORMAL", Music(p));
             BitBallController ball = NextBall(p);
             Assert.Equal("num_" + ball.GL_BallNumber.ToString("00"), ball.GI_Number.sprite.name);
+            Assert.True(ball.GI_Shadow.activeInHierarchy);
             int stars = p.Game.GI_TotalStar;
 
             p.SetBits(ball.GL_BallNumber);
@@ -83,6 +84,22 @@ public class GameTests
             p.Wait(1);
             Assert.Equal(stars + score, p.Game.GI_TotalStar);
             Assert.Equal((stars + score).ToString(), p.Game.GI_StarText.text);
+        }
+    }
+
+    [Fact]
+    public void StagePiece_APlacementWithoutAnimationStopsAMoveStillTweening()
+    {
+        using (Play p = Title(GAME_MODE.NORMAL))
+        {
+            StagePathController wall = p.Scene.Find("WallPiece").GetComponent<StagePathController>();
+            Vector3 title = wall.GI_Target.transform.localPosition;
+            wall.MoveStageTransform(PATH_INDEX.STAGE_05, true, 1.0f, GAME_MODE.NORMAL);
+            p.Wait(0.2f);
+            wall.MoveStageTransform(PATH_INDEX.TITLE, false, 0.0f, GAME_MODE.NORMAL);
+            p.Wait(1);
+            Assert.Equal(title, wall.GI_Target.transform.localPosition);
+            Assert.Equal(-title.x, wall.GI_Mirror.transform.localPosition.x);
         }
     }
 

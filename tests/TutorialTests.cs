@@ -1,6 +1,7 @@
 // Tutorials and chapters: the training from a new save to the title with its modes, the hexa tutorial from
 // the chapter panel, and EASY's first game behind its tutorial popup.
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class TutorialTests
@@ -45,6 +46,11 @@ public class TutorialTests
             Assert.Equal(POPUP_DISP.DONT_SEE, p.Prefs.GL_PopupHexaTutor);
             p.Tap("HexaInfoPanel/CloseButton");
             p.Wait(1);
+            // The cursor hint stops once the popup is closed.
+            Transform cursor = p.Scene.Find("HexaInfoPanel").GetComponent<PopupHexaInfoController>().GI_DragCursor.transform;
+            Vector3 at = cursor.localPosition;
+            p.Wait(0.5f);
+            Assert.Equal(at, cursor.localPosition);
             p.Tap("ChapterButton");
             p.Wait(1);
             p.Tap("IntroButton");

@@ -90,7 +90,7 @@ public class IntroBlockController : MonoBehaviour
 		if(figure != null)
 		{
 			// Each call adds a new copy; earlier figures in the area are not removed here.
-			GameObject				mac	= Instantiate(figure) as GameObject;
+			GameObject				mac	= Instantiate(figure);
 			mac.SetActive(true);
 			// worldPositionStays false so the figure takes the figure area's layout.
 			mac.transform.SetParent(GI_FigureArea,false);

@@ -114,7 +114,7 @@ public class IntroManager : MonoBehaviour
 			for(int i = 0;i < page_tot;++i)
 			{
 				//親の子オブジェクトとしてプレハブからページを作る
-				GameObject		page= Instantiate(GI_IntroBlockPrefab) as GameObject;
+				GameObject		page= Instantiate(GI_IntroBlockPrefab);
 				page.transform.SetParent(GI_TutorTop.transform,false);
 				//X=1200に置くと右のパネルが並ぶ（初期化では見えないようにそう置く）
 				page.transform.localPosition	= new Vector3(DEF_PAGE_SCROLL_WIDTH,0.0f,0.0f);

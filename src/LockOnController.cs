@@ -55,7 +55,7 @@ public class LockOnController : MonoBehaviour
 
         PV_MySelf = gameObject.GetComponent<LineRenderer>();
 
-        GameObject gg = Instantiate(GI_CrossHairPrefab) as GameObject;
+        GameObject gg = Instantiate(GI_CrossHairPrefab);
         GL_CrossHair = gg.GetComponent<Image>();
         GL_CrossHair.transform.SetParent(GL_ScopeTop.transform, false);
         gameObject.SetActive(false);

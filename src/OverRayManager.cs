@@ -110,7 +110,7 @@ public class OverRayManager : MonoBehaviour
 		PV_AdsCon = GI_PlayX2Button.GetComponent<UnityAdsButtonController>();	// unity ads controller
 		// The same handler is given for both failure callbacks, so either failure path returns to
 		// the title.
-		PV_AdsCon.InitMovieButton(new Delegater(TapPlayX2Button), new Delegater(FinishMovieHandler), new Delegater(FailedMovieHandler), new Delegater(FailedMovieHandler)); // unity ads
+		PV_AdsCon.InitMovieButton(TapPlayX2Button, FinishMovieHandler, FailedMovieHandler, FailedMovieHandler); // unity ads
 
 		SetLayoutPlayButton();												// set layout play button
 		GI_PauseButton.transform.localScale = Vector3.zero;					// pause button
@@ -722,7 +722,7 @@ public class OverRayManager : MonoBehaviour
 
 		
 		// create new point
-		GameObject		obj_point = (GameObject)Instantiate(GI_PointPrefab);
+		GameObject		obj_point = Instantiate(GI_PointPrefab);
 		
 		// setup point
 		obj_point.transform.SetParent(GI_PointTop.transform, false);
@@ -749,7 +749,7 @@ public class OverRayManager : MonoBehaviour
 		
 		
 		// create new star
-		GameObject			obj_star = (GameObject)Instantiate(GI_StarPrefab);
+		GameObject			obj_star = Instantiate(GI_StarPrefab);
 		
 		// setup star
 		obj_star.transform.SetParent(GI_StarTop.transform, false);

@@ -59,7 +59,7 @@ public class PopupLoginController : PopupBaseController
 
 		PV_AdsCon = GI_Bonus2xButton.GetComponent<UnityAdsButtonController> ();
 		// Both failure callbacks share one handler, and it only lowers the tap guard.
-		PV_AdsCon.InitMovieButton ( new Delegater (TapMovieButton), new Delegater (FinishMovieHandler), new Delegater (FailedMovieHandler), new Delegater (FailedMovieHandler) );
+		PV_AdsCon.InitMovieButton ( TapMovieButton, FinishMovieHandler, FailedMovieHandler, FailedMovieHandler );
 	}
 
 	//■POPUP_TYPEに応じて、パネル上のオブジェクトを設定する

@@ -460,7 +460,7 @@ public class RankingManager : MonoBehaviour
             PV_GetRankDone = true;
             return;
         }
-        string[] Users = {((ILocalUser)Social.localUser).id};
+        string[] Users = {Social.localUser.id};
         ILeaderboard leaderboard = GetLeaderBoardObject(mode);
         leaderboard.range = new Range();
         leaderboard.SetUserFilter(Users);
@@ -469,7 +469,7 @@ public class RankingManager : MonoBehaviour
                 if (leaderboard.scores.Length > 0)
                 {
                     foreach (var score in leaderboard.scores ) {
-                        if (score.userID == ((ILocalUser)Social.localUser).id)
+                        if (score.userID == Social.localUser.id)
                         {
                             GI_Prefs.SetPrefsRank(score.rank, mode);
                             if (GI_Prefs.CheckHighScore((int)score.value, mode) == true)
@@ -553,7 +553,7 @@ public class RankingManager : MonoBehaviour
                 {
                     ranklist.Clear();
                     foreach (var score in scores ) {
-                        if (score.userID == ((ILocalUser)Social.localUser).id)
+                        if (score.userID == Social.localUser.id)
                         {
                             RankList Work = new RankList();
                             Work.userID = score.userID;

@@ -180,7 +180,7 @@ public class StageHardController : MonoBehaviour
             for (int px_c=0; px_c<5; px_c++)
             {
                 Vector3 pos = new Vector3((px_c - 2) * 2.5f + px, lno * 2.0f, 0f);
-                GameObject gg = Instantiate(GI_PinNormalPrefab) as GameObject;
+                GameObject gg = Instantiate(GI_PinNormalPrefab);
                 gg.transform.SetParent(GI_HorizTop.transform, false);
                 gg.transform.localPosition = pos;
                 stStagePin work = new stStagePin
@@ -215,7 +215,7 @@ public class StageHardController : MonoBehaviour
                     continue;
                 }
                 Vector3 pos = new Vector3((px_c - 1) * 2.8f + px, (lno - 2) * 2.4f, 0);
-                GameObject gg = Instantiate(GI_PinNormalPrefab) as GameObject;
+                GameObject gg = Instantiate(GI_PinNormalPrefab);
                 gg.transform.SetParent(GI_VertTop.transform, false);
                 gg.transform.localPosition = pos;
                 stStagePin work = new stStagePin
@@ -241,7 +241,7 @@ public class StageHardController : MonoBehaviour
             for (int px_c = 0; px_c < 26; px_c++)
             {
                 Vector3 pos = new Vector3((px_c - 15) * (0.52f) + px, lno * (0.52f), 0);
-                GameObject gg = Instantiate(GI_PinBrokenPrefab) as GameObject;
+                GameObject gg = Instantiate(GI_PinBrokenPrefab);
                 gg.transform.SetParent(GI_ShieldTop.transform, false);
                 gg.transform.localPosition = pos;
                 stStagePin work = new stStagePin
@@ -271,7 +271,7 @@ public class StageHardController : MonoBehaviour
         // Fixed ring of 10 particle effects, reused in turn.
         for (int ii=0; ii<DEF_EFFECT_COUNT; ii++)
         {
-            GameObject gg = Instantiate(GI_PinEffectPrefab) as GameObject;
+            GameObject gg = Instantiate(GI_PinEffectPrefab);
             gg.transform.SetParent(GI_ShieldTop.transform, false);
             ParticleSystem part = gg.GetComponent<ParticleSystem>();
             PV_ArrEffect.Add(part);

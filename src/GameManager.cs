@@ -437,8 +437,7 @@ public class GameManager : SceneBase
         {
             // 最初の起動時に決める
             CommonLocalizer.ChoiceLocalize();
-            int num = CommonLocalizer.GetLocalizeIndex();
-            GL_Prefs.SetPrefsLocalizeIndex(num);
+            GL_Prefs.SetPrefsLocalizeIndex(CommonLocalizer.GetLocalizeIndex());
 
             // CommonLocalizerに伝達
             CommonLocalizer.SetLocalizeIndex(GL_Prefs.GL_LocalizeIndex);
@@ -1710,8 +1709,7 @@ public class GameManager : SceneBase
             num = 8;
         }
 
-        string str = "STAGE "+PV_MainStageNum+"-"+num;
-        return str;
+        return "STAGE "+PV_MainStageNum+"-"+num;
     }
 
     // EASY難易度の出現準備
@@ -3482,8 +3480,7 @@ public class GameManager : SceneBase
         PV_IsGameOver = true;   // ステージループを止める
 
         // チュートリアルステップを更新
-        CHAPTER_ID currentChap = GL_Prefs.GL_CurrentChapter;
-        switch(currentChap)
+        switch(GL_Prefs.GL_CurrentChapter)
         {
             case CHAPTER_ID.TUTOR_HEXA:    // チュートリアル最後
                 GL_Prefs.SetPrefsCurrentChapter(CHAPTER_ID.GAME); // ゲームに移行

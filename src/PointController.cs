@@ -36,15 +36,13 @@ public class PointController : MonoBehaviour
 		GI_PointText.text = point.ToString();
 
 		// move to ball position on screen
-		var initPos = Vector3.zero;
 		// The ball's world position is changed to screen pixels, which suits a screen-space
 		// overlay canvas.
 		var posotion = (Vector3)RectTransformUtility.WorldToScreenPoint(
 				Camera.main, ball_pos);
 		GetComponent<RectTransform>().position = posotion;
-		initPos = posotion;
 
-		StartCoroutine(StartPointAnimation(initPos));
+		StartCoroutine(StartPointAnimation(posotion));
     }
 
 

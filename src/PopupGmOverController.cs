@@ -131,14 +131,12 @@ public class PopupGmOverController : PopupBaseController
 			bool bReturn = GI_GameMan.GI_RankingManager.UpdateRank( GL_Prefs.GL_GameMode );							//!< 喘肢鉱仟盾茅遊
 			if( bReturn == false )																					//!< 喘肢纏仇
 			{
-				string tempStr = GI_GameMan.GI_RankingManager.GetRank( GL_Prefs.GL_GameMode, iScore );
-				GI_RankText.text = tempStr;
+				GI_RankText.text = GI_GameMan.GI_RankingManager.GetRank( GL_Prefs.GL_GameMode, iScore );
 			}
 		}
 		else
 		{
-			string tempStr = GI_GameMan.GI_RankingManager.GetRank( GL_Prefs.GL_GameMode, iScore );
-			GI_RankText.text = tempStr;
+			GI_RankText.text = GI_GameMan.GI_RankingManager.GetRank( GL_Prefs.GL_GameMode, iScore );
 		}
 
 		GI_TitleBest.gameObject.SetActive( true );

@@ -196,7 +196,7 @@ public class BitBallController : MonoBehaviour
         GameObject top,
         Vector3 robopos,
         int number,
-        ChapterParameter stage,
+        ChapterParameter chapter,
         Vector2 init_force,
         Canvas bosscan,
         StageHardController hardcon
@@ -206,7 +206,7 @@ public class BitBallController : MonoBehaviour
         GL_BitBallTop = top;
         GL_BitRoboPos = robopos;
         GL_BallNumber = number;
-        GL_ChapterParam = stage;
+        GL_ChapterParam = chapter;
         GL_Visible = false;
         GL_LockOn = false;
         GL_BossCanvas = bosscan;

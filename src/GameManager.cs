@@ -804,10 +804,10 @@ public class GameManager : SceneBase
         GI_StarText.text = GI_TotalStar.ToString();
 
         // パワーアップの吹き出しを表示
-        OpenPowerUpPanel();
+        ShowPowerUpBaloon();
 
         // 広告除去の吹き出しを表示
-        ShowRemoveAdsPanel();
+        ShowRemoveAdsBaloon();
 
         // Bombボタン初期化
         SetBombButtonStatus(true, true);
@@ -890,7 +890,7 @@ public class GameManager : SceneBase
     // Bombの数を左右のボタンに描く
     public void SetBombButtonStatus(bool title_mode, bool bomb_enabled)
     {
-        bool being_states = bomb_enabled;   // ゲーム中はタイトル画面とは状態が異なるので、判定用
+        bool buttons_enabled = bomb_enabled;   // ゲーム中はタイトル画面とは状態が異なるので、判定用
 
         if(title_mode == true)
         {
@@ -914,11 +914,11 @@ public class GameManager : SceneBase
             // 残りのボンブ数が0の場合には無効にする
             if(GL_LastBomb <= 0)
             {
-                being_states = false;
+                buttons_enabled = false;
             }
         }
 
-        if(being_states == true)
+        if(buttons_enabled == true)
         {
             GI_BombLeftON.gameObject.SetActive(true);
             GI_BombLeftOFF.gameObject.SetActive(false);
@@ -1041,10 +1041,10 @@ public class GameManager : SceneBase
         PV_OverRayMan.AppearPauseButton();
 
         // パワーアップの吹き出しを隠す
-        HidePowerUpPanel();
+        HidePowerUpBaloon();
 
         // 広告除去の吹き出しを隠す
-        HideRemoveAdsPanel();
+        HideRemoveAdsBaloon();
 
         if(GI_TestMode == true)
         {
@@ -1329,7 +1329,7 @@ public class GameManager : SceneBase
         // ビットの重さ&重力加速度&画面のスケーリング
         PV_BallGravity = BALL_GRAVITY.ULTRA_SLOW;
         Physics2D.gravity = new Vector2(0, PV_WorldGravity);
-        float aspect = GL_ChapterParam.StageScale;
+        float stage_scale = GL_ChapterParam.StageScale;
         // Stage scale is left as is on wide screens (above 0.7) and reduced to 82% on tall ones
         // (below 0.51). Example: 1.0 becomes 0.82.
         if((Camera.main.aspect > 0.7f))   // iPadはそのまま
@@ -1337,11 +1337,11 @@ public class GameManager : SceneBase
         }
         else if((Camera.main.aspect < 0.51f))   // iPhoneX
         {
-            aspect = aspect * 0.82f;
+            stage_scale = stage_scale * 0.82f;
         }
-        PV_StageMan.SetStageScale(aspect, true);
+        PV_StageMan.SetStageScale(stage_scale, true);
         
-        GI_BossCanvas.transform.localScale = new Vector3(aspect, aspect, aspect);
+        GI_BossCanvas.transform.localScale = new Vector3(stage_scale, stage_scale, stage_scale);
 
         // BITの数
         GL_BitPanel.SetBitCount(GL_DefaultBitNumber, true);
@@ -2090,20 +2090,20 @@ public class GameManager : SceneBase
         float grav      = -30.0f;
         bool bonus_start = false;
         bool force_hide = false;
-        bool break_chance = false;
+        bool lastboss = false;
         bool middle_boss = false;
         int mi_boss_cnt = 0;
-        int boobleft_cnt = 0;
+        int hard_arrow = 0;
 
         // Cleared before UpdateHardModeParam, so only stages that set a ball-off time (5 and 8)
         // stop spawning early.
         balloff_time = -1;  // 消去時間をリセット(-1は無い判断)
 
         // ステージ数に応じて難易度更新
-        UpdateHardModeParam(ref path, ref break_chance, ref middle_boss, ref mi_boss_cnt, ref stage_time, ref balloff_time, ref bonus_start, ref grav, ref force_hide, ref boobleft_cnt);
+        UpdateHardModeParam(ref path, ref lastboss, ref middle_boss, ref mi_boss_cnt, ref stage_time, ref balloff_time, ref bonus_start, ref grav, ref force_hide, ref hard_arrow);
 
         // LASTボス戦
-        if(break_chance == true)
+        if(lastboss == true)
         {
             // The boss stage kind is saved so CloseGameOverPanel can rebuild the right bosses
             // after a continue.
@@ -2146,7 +2146,7 @@ public class GameManager : SceneBase
 
         // ステージ構成物の変更
         force_hide = true;
-        PV_StageMan.SetLayoutPathWithDuration(path, 5, force_hide, boobleft_cnt);
+        PV_StageMan.SetLayoutPathWithDuration(path, 5, force_hide, hard_arrow);
 
         // HEXAモード
         if((PV_MainStageNum == 1) && (GL_StageNumber == 3))
@@ -2531,22 +2531,22 @@ public class GameManager : SceneBase
         newball.name = "BALL["+PV_TotalBallCount.ToString()+"]";   // クローン名に連番を含める
 
         // 初期値生成
-        BALL_GRAVITY ballType = PV_BallGravity;
+        BALL_GRAVITY ballGravity = PV_BallGravity;
 
         if(GL_Prefs.GL_GameMode != GAME_MODE.HARD)
         {
             switch(PV_MainStageNum)
             {
-                case 1: ballType = GL_ChapterParam.BallGravity; break;
-                case 2: ballType = BALL_GRAVITY.VERY_SLOW; break;
-                case 3: ballType = BALL_GRAVITY.VERY_SLOW; break;
-                case 4: ballType = BALL_GRAVITY.VERY_SLOW; break;
-                default: ballType = BALL_GRAVITY.SLOW; break;
+                case 1: ballGravity = GL_ChapterParam.BallGravity; break;
+                case 2: ballGravity = BALL_GRAVITY.VERY_SLOW; break;
+                case 3: ballGravity = BALL_GRAVITY.VERY_SLOW; break;
+                case 4: ballGravity = BALL_GRAVITY.VERY_SLOW; break;
+                default: ballGravity = BALL_GRAVITY.SLOW; break;
             }
         }
         else
         {
-            ballType = GL_ChapterParam.BallGravity;
+            ballGravity = GL_ChapterParam.BallGravity;
         }
 
         // ランダムに重さを変更
@@ -2554,28 +2554,28 @@ public class GameManager : SceneBase
         if(rand_val < 5)
         {
             // 5%
-            ballType += 3;
+            ballGravity += 3;
         }
         else if(rand_val < 15)
         {
             // 10%
-            ballType += 2;
+            ballGravity += 2;
         }
         else if(rand_val < 30)
         {
             // 15%
-            ballType += 1;
+            ballGravity += 1;
         }
 
         // 最大値を超えない処理
-        if(ballType >= (BALL_GRAVITY.ULTRA_FAST))
+        if(ballGravity >= (BALL_GRAVITY.ULTRA_FAST))
         {
-            ballType = BALL_GRAVITY.ULTRA_FAST;
+            ballGravity = BALL_GRAVITY.ULTRA_FAST;
         }
 
         // 重力スケール
         Rigidbody2D ball_rigid = newball.GetComponent<Rigidbody2D>();
-        ball_rigid.gravityScale = CommonConsts.GetBallGravity(ballType, GL_Prefs.GL_GameMode);
+        ball_rigid.gravityScale = CommonConsts.GetBallGravity(ballGravity, GL_Prefs.GL_GameMode);
 
         // This is the shared material, so setting bounciness also changes every ball that uses the
         // same material, not just this one.
@@ -2594,20 +2594,20 @@ public class GameManager : SceneBase
         ball_rigid.angularVelocity = UnityEngine.Random.Range(-30.0f, 30.0f);
 
         // 初速
-        float opx1 = UnityEngine.Random.Range(1.0f, 4.0f) * 2;  // 2.0f-8.0f
+        float speed_x = UnityEngine.Random.Range(1.0f, 4.0f) * 2;  // 2.0f-8.0f
         if(UnityEngine.Random.Range(0,100) > 80)
         {
-            opx1 *= -1;     // 20%で逆向き
+            speed_x *= -1;     // 20%で逆向き
         }
 
         // Horizontal speed is 2–8 to the right, and to the left 19% of the time (values 81–99 of
         // 0–99).
-        Vector2 ballOpt = new Vector2(opx1, UnityEngine.Random.Range(-3.0f,-1.0f));
+        Vector2 init_force = new Vector2(speed_x, UnityEngine.Random.Range(-3.0f,-1.0f));
 
         BitBallController conBit = newball.GetComponent<BitBallController>();
         conBit.GL_BossMode = false;
         conBit.InitBitBall(this, GI_BitBallTop, this.GI_BitRobo.transform.position, num,
-                GL_ChapterParam, ballOpt, GI_BossCanvas, PV_StageHardCon);
+                GL_ChapterParam, init_force, GI_BossCanvas, PV_StageHardCon);
 
         if(partDestroy != null)
         {
@@ -2842,7 +2842,7 @@ public class GameManager : SceneBase
         newball.transform.localPosition = new Vector3(posx, CommonConsts.GL_VisiblePosY+0.5f, 0);   // x, 高さ, z
 
         // 重さ
-        BALL_GRAVITY ballType = BALL_GRAVITY.NORMAL;
+        BALL_GRAVITY ballGravity = BALL_GRAVITY.NORMAL;
 
         // モードに応じて異なります
         switch(GL_Prefs.GL_GameMode)
@@ -2850,33 +2850,33 @@ public class GameManager : SceneBase
             case GAME_MODE.EASY:
                 if(PV_MainStageNum < 2)
                 {
-                    ballType = BALL_GRAVITY.ULTRA_SLOW;
+                    ballGravity = BALL_GRAVITY.ULTRA_SLOW;
                 }
                 else if(PV_MainStageNum < 4)
                 {
-                    ballType = BALL_GRAVITY.VERY_SLOW;
+                    ballGravity = BALL_GRAVITY.VERY_SLOW;
                 }
                 else if(PV_MainStageNum < 6)
                 {
-                    ballType = BALL_GRAVITY.SLOW;
+                    ballGravity = BALL_GRAVITY.SLOW;
                 }
                 else
                 {
-                    ballType = BALL_GRAVITY.NORMAL;
+                    ballGravity = BALL_GRAVITY.NORMAL;
                 }
             break;
 
             case GAME_MODE.NORMAL:
-                ballType = GL_ChapterParam.BallGravity;
+                ballGravity = GL_ChapterParam.BallGravity;
                 break;
 
             case GAME_MODE.HARD:
-                ballType = GL_ChapterParam.BallGravity;
+                ballGravity = GL_ChapterParam.BallGravity;
                 break;
         }
 
         Rigidbody2D ball_rigid = newball.GetComponent<Rigidbody2D>();
-        ball_rigid.gravityScale = CommonConsts.GetBallGravity(ballType, GAME_MODE.NORMAL);
+        ball_rigid.gravityScale = CommonConsts.GetBallGravity(ballGravity, GAME_MODE.NORMAL);
 
         BitBallController conBoss = newball.GetComponent<BitBallController>();
         conBoss.InitBitBall(this, GI_BitBallTop, this.GI_BitRobo.transform.position,
@@ -2996,7 +2996,7 @@ public class GameManager : SceneBase
         }
 
         BitBallController targetball = null; // ロックオンするターゲット情報
-        float contains = 0.0f;    // 最も近い距離
+        float min_distance = 0.0f;    // 最も近い距離
 
         // ボール配列を1つずつ走査する
         for(int loop=0; loop < GL_Balls.Count; loop++)
@@ -3010,10 +3010,10 @@ public class GameManager : SceneBase
                    (GL_Balls[loop].GL_LockOn == false))
                 {
                     // 距離が最小のものを選ぶ
-                    if((contains > GL_Balls[loop].GL_Distance) || targetball == null)
+                    if((min_distance > GL_Balls[loop].GL_Distance) || targetball == null)
                     {
                         targetball = GL_Balls[loop];
-                        contains = GL_Balls[loop].GL_Distance;
+                        min_distance = GL_Balls[loop].GL_Distance;
                     }
                 }
             }
@@ -3177,14 +3177,14 @@ public class GameManager : SceneBase
                     // 先にロックオンを解除する
                     LockOff(loop);
 
-                    BitBallController bbon = target.GetComponent<BitBallController>();
-                    if(bbon.GL_BossMode)
+                    BitBallController bbcon = target.GetComponent<BitBallController>();
+                    if(bbcon.GL_BossMode)
                     {
-                        DestroyBossBall(target, bbon);
+                        DestroyBossBall(target, bbcon);
                     }
                     else
                     {
-                        DestroyBitBall(target, bbon, false);
+                        DestroyBitBall(target, bbcon, false);
                     }
 
                     // Limits the destroy sound to one every 0.05 s when many balls are hit in the
@@ -3883,7 +3883,7 @@ public class GameManager : SceneBase
     }
 
     // パワーアップ吹き出し
-    void OpenPowerUpPanel()
+    void ShowPowerUpBaloon()
     {
         GI_PowerUpBaloon.gameObject.SetActive(true);
         GI_PowerUpBaloon.rectTransform.localScale = Vector3.zero;
@@ -3891,7 +3891,7 @@ public class GameManager : SceneBase
     }
 
     // パワーアップ吹き出し
-    void HidePowerUpPanel()
+    void HidePowerUpBaloon()
     {
         GI_PowerUpBaloon.rectTransform.DOScale(0, 0.3f).
                 OnComplete(() => {
@@ -3900,7 +3900,7 @@ public class GameManager : SceneBase
     }
 
     // 広告除去吹き出し
-    void ShowRemoveAdsPanel()
+    void ShowRemoveAdsBaloon()
     {
         GI_RemoveAdsBaloon.gameObject.SetActive(true);
         GI_RemoveAdsBaloon.rectTransform.localScale = Vector3.zero;
@@ -3908,7 +3908,7 @@ public class GameManager : SceneBase
     }
 
     // 広告除去吹き出し
-    void HideRemoveAdsPanel()
+    void HideRemoveAdsBaloon()
     {
         GI_RemoveAdsBaloon.rectTransform.DOScale(0, 0.3f).
                 OnComplete(() => {

@@ -42,7 +42,7 @@ public class IntroManager : MonoBehaviour
 	[HideInInspector]
 	public MusicManager							GL_MusicMan;					// BGM管理.BGM再生を止めたりするのに使う
 	[HideInInspector]
-	public StarController						GI_StarController;				// 子のスター.ページ送り時に削除する
+	public StarController						GL_StarController;				// 子のスター.ページ送り時に削除する
 
 	//============================================================
 	//プライベート変数宣言部
@@ -217,10 +217,10 @@ public class IntroManager : MonoBehaviour
 		if(PV_Page == 1)
 		{
 			//ページ内のスターを削除
-			GI_StarController		= GetComponentInChildren<StarController>();
-			if(GI_StarController != null)
+			GL_StarController		= GetComponentInChildren<StarController>();
+			if(GL_StarController != null)
 			{
-				GI_StarController.DestroyStar();
+				GL_StarController.DestroyStar();
 			}
 		}
 

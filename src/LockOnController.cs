@@ -14,7 +14,7 @@ public class LockOnController : MonoBehaviour
     [HideInInspector] public GameObject GL_Target;
     [HideInInspector] public RectTransform  GL_ScopeTop;
     [HideInInspector] public Image GL_CrossHair;
-    private LineRenderer PV_MySelf;
+    private LineRenderer PV_Line;
 
     void Start()
     {
@@ -25,7 +25,7 @@ public class LockOnController : MonoBehaviour
     {
         // Nothing is drawn until InitLockonLine has cached the LineRenderer and
         // SetTargetAndStartLock has set a target.
-        if (GL_Enable == false || PV_MySelf == null || GL_Target == null || GL_BitRobo == null)
+        if (GL_Enable == false || PV_Line == null || GL_Target == null || GL_BitRobo == null)
         {
             return;
         }
@@ -34,8 +34,8 @@ public class LockOnController : MonoBehaviour
 
     private void SetPosition()
     {
-        PV_MySelf.SetPosition(0, GL_BitRobo.transform.position);
-        PV_MySelf.SetPosition(1, GL_Target.transform.position);
+        PV_Line.SetPosition(0, GL_BitRobo.transform.position);
+        PV_Line.SetPosition(1, GL_Target.transform.position);
         // The crosshair lives on a screen-space canvas, so the target's world position is
         // projected through the main camera every frame.
         GL_CrossHair.rectTransform.position = RectTransformUtility.WorldToScreenPoint(Camera.main, GL_Target.transform.position);
@@ -53,7 +53,7 @@ public class LockOnController : MonoBehaviour
         GL_Enable = false;
         GL_ScopeTop = top;
 
-        PV_MySelf = gameObject.GetComponent<LineRenderer>();
+        PV_Line = gameObject.GetComponent<LineRenderer>();
 
         GameObject gg = Instantiate(GI_CrossHairPrefab);
         GL_CrossHair = gg.GetComponent<Image>();

@@ -14,7 +14,7 @@ public class MissileController : MonoBehaviour
     [HideInInspector] public BitBallController GL_BallCon;
     [HideInInspector] public GameManager GL_GameMan;
     private Vector3 PV_Forward;
-    private Vector2 PV_Rotation;
+    private Vector2 PV_Direction;
     [HideInInspector] public float GL_Speed = 10.0f;
 
     void Start()
@@ -29,10 +29,10 @@ public class MissileController : MonoBehaviour
         {
             return;
         }
-        PV_Rotation = (GL_Target.transform.position - gameObject.transform.position).normalized;
+        PV_Direction = (GL_Target.transform.position - gameObject.transform.position).normalized;
         // The root is rotated so its local up faces the target; the mover then advances along that
         // axis.
-        gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, PV_Rotation);
+        gameObject.transform.rotation = Quaternion.FromToRotation(Vector3.up, PV_Direction);
         PV_Forward.y = GL_Speed * Time.deltaTime;
         GI_Mover.transform.localPosition += PV_Forward;
         // Fallback hit: once the mover is farther from the robo than the ball's GL_Distance, the

@@ -801,7 +801,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    //-----------------------------
    //      ハイスコアチェック
    //-----------------------------
-   public bool CheckHighScore( int highscore, GAME_MODE mode)
+   public bool CheckHighScore( int score, GAME_MODE mode)
    {
 	  int chkPoints = 0;
 	  switch (mode) {
@@ -815,7 +815,7 @@ public class PlayerPrefsManager : MonoBehaviour{
 		 chkPoints = GL_HardHighScore;
 		 break;
 	  }
-	  if ( chkPoints < highscore ) {
+	  if ( chkPoints < score ) {
 		 return true;		 
 	  }
 	  return false;

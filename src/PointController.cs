@@ -38,11 +38,11 @@ public class PointController : MonoBehaviour
 		// move to ball position on screen
 		// The ball's world position is changed to screen pixels, which suits a screen-space
 		// overlay canvas.
-		var posotion = (Vector3)RectTransformUtility.WorldToScreenPoint(
+		var position = (Vector3)RectTransformUtility.WorldToScreenPoint(
 				Camera.main, ball_pos);
-		GetComponent<RectTransform>().position = posotion;
+		GetComponent<RectTransform>().position = position;
 
-		StartCoroutine(StartPointAnimation(posotion));
+		StartCoroutine(StartPointAnimation(position));
     }
 
 

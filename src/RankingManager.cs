@@ -82,7 +82,7 @@ public class RankingManager : MonoBehaviour
         public int rank;                        //順位
         public int score;                       //スコア値
     }
-    List<RankList> PV_RankLists = new List<RankList>();     //通常モードのランキングリスト
+    List<RankList> PV_RankListNormal = new List<RankList>();     //通常モードのランキングリスト
     List<RankList> PV_RankListEasy = new List<RankList>();  //イージーモードのランキングリスト
     List<RankList> PV_RankListHard = new List<RankList>();  //ハードモードのランキングリスト
     System.DateTime receivedTime = System.DateTime.MinValue;
@@ -104,14 +104,14 @@ public class RankingManager : MonoBehaviour
     {
         if (string.Empty.Equals(DEF_LeaderboardID))
         {
-            PV_RankLists.Clear();
+            PV_RankListNormal.Clear();
             for (int ii = 0; ii < DEF_RANK_COUNT; ii++)
             {
                 RankList PV_Work = new RankList();
                 PV_Work.userID = "dammy" + ii.ToString();
                 PV_Work.rank = ii + 1;
                 PV_Work.score = 4000 - (ii * 30);
-                PV_RankLists.Add(PV_Work);
+                PV_RankListNormal.Add(PV_Work);
             }
             PV_RankListEasy.Clear();
             for (int ii = 0; ii < DEF_RANK_COUNT; ii++)
@@ -202,7 +202,7 @@ public class RankingManager : MonoBehaviour
         switch (mode)
         {
             case GAME_MODE.NORMAL:  //通常
-                PV_List = PV_RankLists;
+                PV_List = PV_RankListNormal;
                 break;
             case GAME_MODE.EASY:    //イージー
                 PV_List = PV_RankListEasy;
@@ -540,14 +540,14 @@ public class RankingManager : MonoBehaviour
     public void GetLeaderboardRankingAndroid(GAME_MODE mode, bool chain_flag)
     {
         string rank = "-";
-        string PV_Board = GetLeaderBoardID(mode);
+        string PV_ID = GetLeaderBoardID(mode);
         List<RankList> ranklist = GetRankList(mode);
-        if(string.Empty.Equals(PV_Board))
+        if(string.Empty.Equals(PV_ID))
         {
             PV_GetRankDone = true;
             return;
         }
-        Social.LoadScores(PV_Board, scores =>
+        Social.LoadScores(PV_ID, scores =>
             {
                 if (scores.Length > 0)
                 {
@@ -586,10 +586,10 @@ public class RankingManager : MonoBehaviour
         {
             return true;
         }
-        string leaderoardID = GetLeaderBoardID(GI_Prefs.GL_GameMode);
+        string leaderboardID = GetLeaderBoardID(GI_Prefs.GL_GameMode);
         reportedScore = false;
-        Debug.Log("CALLEVEL2 : スコア " + score + " を次の Leaderboard に報告します。" + leaderoardID);
-        Social.ReportScore(score, leaderoardID, success =>
+        Debug.Log("CALLEVEL2 : スコア " + score + " を次の Leaderboard に報告します。" + leaderboardID);
+        Social.ReportScore(score, leaderboardID, success =>
             {
                 Debug.Log(success ? "CALLEVEL2 : スコア報告は成功しました" : "スコア報告は失敗しました");
                 reportedScore = success;

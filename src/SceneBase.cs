@@ -112,7 +112,7 @@ public class SceneBase : MonoBehaviour {
    //-----------------------------
    // タイトル画面：ゲームオーバーをとじる
    //-----------------------------
-   public virtual void CloseGameOverPanel( bool is_continue, bool is_viewdas )
+   public virtual void CloseGameOverPanel( bool is_continue, bool is_viewads )
    {
    }
    //-----------------------------

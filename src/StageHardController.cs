@@ -634,7 +634,7 @@ public class StageHardController : MonoBehaviour
         float delay = 0.01f;
         int delcnt = 0;
         int n = 0;
-        int mul2 = 0;
+        int gap = 0;
         // Eleven columns, mirrored from column 1: 6 + 10 x 12 = 126 pins. Each column rises by
         // 0.3.
         for (int xx = 0; xx<11;xx ++)
@@ -643,7 +643,7 @@ public class StageHardController : MonoBehaviour
             {
                 stStagePin com = PV_ArrShield[n];
                 com.Target.SetActive(true);
-                com.Target.transform.localPosition = new Vector3((xx + mul2) * (0.52f), yy + zz * (0.52f), 0f);
+                com.Target.transform.localPosition = new Vector3((xx + gap) * (0.52f), yy + zz * (0.52f), 0f);
                 SetPinsAppearAnime(com.Target, ref delay, ref delcnt);
                 com.Enabled = true;
                 com.HitPoint = 3;
@@ -654,7 +654,7 @@ public class StageHardController : MonoBehaviour
                 {
                     com = PV_ArrShield[n];
                     com.Target.SetActive(true);
-                    com.Target.transform.localPosition = new Vector3((xx + mul2) * (-0.52f), yy + zz * (0.52f), 0f);
+                    com.Target.transform.localPosition = new Vector3((xx + gap) * (-0.52f), yy + zz * (0.52f), 0f);
                     SetPinsAppearAnime(com.Target, ref delay, ref delcnt);
                     com.Enabled = true;
                     com.HitPoint = 3;
@@ -666,7 +666,7 @@ public class StageHardController : MonoBehaviour
             // parts.
             if (xx == 4)
             {
-                mul2 = 2;
+                gap = 2;
             }
             yy += 0.3f;
         }

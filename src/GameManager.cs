@@ -3491,22 +3491,22 @@ public class GameManager : SceneBase
                 int num = (int)GL_Prefs.GL_CurrentChapter;   // 現在のチュートリアル
                 ++num;  // チュートリアルステップを1つ更新
 
-                // Chapter IDs above 6 are not saved, and the default case below sends the game to
+                // Chapter IDs above GAME are not saved, and the default case below sends the game to
                 // GAME mode.
-                if(num <= 6)
+                if(num <= (int)CHAPTER_ID.GAME)
                 {
                     GL_Prefs.SetPrefsCurrentChapter((CHAPTER_ID)num);
                 }
 
                 switch(num)
                 {
-                    case 3:    // 3本目のビット投入
+                    case (int)CHAPTER_ID.TUTOR_BIT_3:    // 3本目のビット投入
                         GL_DefaultBitNumber = 3;
                         GI_PopupHowTo.GL_Type = HOWTO_TYPE.BIT_3;
                         PV_PopupMan.OpenPanel(POPUP_TYPE.HOW_TO);
                     break;
 
-                    case 4:    // 4本目のビット投入
+                    case (int)CHAPTER_ID.TUTOR_BIT_4:    // 4本目のビット投入
                         GL_DefaultBitNumber = 4;
                         GI_PopupHowTo.GL_Type = HOWTO_TYPE.BIT_4;
                         PV_PopupMan.OpenPanel(POPUP_TYPE.HOW_TO);

@@ -467,7 +467,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsTutorialFlag( bool status )
    {
 	  GL_TutorFlag = status;
-	  ObscuredPrefs.SetBoolean( PREF_TUTORIAL_FLAG, GL_TutorFlag, 0 );
+	  ObscuredPrefs.SetBoolean( PREF_TUTORIAL_FLAG, GL_TutorFlag, DEF_ELITE_KEY_NORMAL );
    }
 
    //-----------------------------
@@ -489,7 +489,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsMissileSpeed( int level )
    {
 	  GL_MissileSpeed = level;
-	  ObscuredPrefs.SetInt( PREF_POW_MISSILE_SPEED, level, 2 );
+	  ObscuredPrefs.SetInt( PREF_POW_MISSILE_SPEED, level, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    // ロックオン数
@@ -497,7 +497,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsLockonCount( int level )
    {
 	  GL_LockOnCount = level;
-	  ObscuredPrefs.SetInt( PREF_POW_LOCKON_COUNT, level, 2 );
+	  ObscuredPrefs.SetInt( PREF_POW_LOCKON_COUNT, level, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -506,7 +506,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsBombCount( int count )
    {
 	  GL_BombCount = count;
-	  ObscuredPrefs.SetInt( PREF_BOMB_COUNT, count, 2 );
+	  ObscuredPrefs.SetInt( PREF_BOMB_COUNT, count, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -515,7 +515,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsBombPosition( BOMB_POS pos )
    {
 	  GL_BombPosition = pos;
-	  ObscuredPrefs.SetInt( PREF_BOMB_POSITION, (int)pos, 2 );
+	  ObscuredPrefs.SetInt( PREF_BOMB_POSITION, (int)pos, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -526,7 +526,7 @@ public class PlayerPrefsManager : MonoBehaviour{
 	  GL_BombGuide = status;
 	  int wk = 0;
 	  if ( GL_BombGuide ){ wk = 1; }
-	  ObscuredPrefs.SetInt( PREF_BOMB_GUIDE, wk, 2 );
+	  ObscuredPrefs.SetInt( PREF_BOMB_GUIDE, wk, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -535,7 +535,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsContinueCount( int count )
    {
 	  GL_ContinueCount = count;
-	  ObscuredPrefs.SetInt( PREF_CONTINUE_COUNT, count, 2 );
+	  ObscuredPrefs.SetInt( PREF_CONTINUE_COUNT, count, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -544,7 +544,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsDoublePointCount( int count )
    {
 	  GL_DblPointCount = count;
-	  ObscuredPrefs.SetInt( PREF_DBL_POINT_COUNT, count, 2 );
+	  ObscuredPrefs.SetInt( PREF_DBL_POINT_COUNT, count, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -587,7 +587,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetTotalPlays( )
    {
 	  GL_TotalPlays++;
-	  ObscuredPrefs.SetInt( PREF_TOTAL_PLAYS, GL_TotalPlays, 2 );
+	  ObscuredPrefs.SetInt( PREF_TOTAL_PLAYS, GL_TotalPlays, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    //         プレイ時間
@@ -595,21 +595,21 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetTotalTime( float time )
    {
 	  GL_TotalTime += time;
-	  ObscuredPrefs.SetFloat( PREF_TOTAL_TIME, GL_TotalTime, 2 );
+	  ObscuredPrefs.SetFloat( PREF_TOTAL_TIME, GL_TotalTime, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    //    プレイ回数ノープラス
    //-----------------------------
    public void SetTotalPlaysNoPlus( )
    {
-	  ObscuredPrefs.SetInt( PREF_TOTAL_PLAYS, GL_TotalPlays, 2 );
+	  ObscuredPrefs.SetInt( PREF_TOTAL_PLAYS, GL_TotalPlays, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    //    プレイ時間ノープラス
    //-----------------------------
    public void SetTotalTimeNoPlus( float time )
    {
-	  ObscuredPrefs.SetFloat( PREF_TOTAL_TIME, GL_TotalTime, 2 );
+	  ObscuredPrefs.SetFloat( PREF_TOTAL_TIME, GL_TotalTime, DEF_ELITE_KEY_ACHIVE );
    }
 
    //-----------------------------
@@ -618,7 +618,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetReviewCount( )
    {
 	  GL_ReviewCount++;
-	  ObscuredPrefs.SetInt( PREF_REVIEW_COUNT, GL_ReviewCount, 2 );
+	  ObscuredPrefs.SetInt( PREF_REVIEW_COUNT, GL_ReviewCount, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    // レビュー依頼回数クリア
@@ -626,7 +626,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void ClearReviewCount( )
    {
 	  GL_ReviewCount = 0;
-	  ObscuredPrefs.SetInt( PREF_REVIEW_COUNT, GL_ReviewCount, 2 );
+	  ObscuredPrefs.SetInt( PREF_REVIEW_COUNT, GL_ReviewCount, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    //　レビュー依頼経過日付
@@ -634,8 +634,8 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetPrefsReviewDayTime( )
    {
 	  GL_IsReview = true;
-	  ObscuredPrefs.SetString( PREF_REVIEW_DAYTIME, DateTime.Now.ToString("yyyyMMdd"), 2 );
-	  ObscuredPrefs.SetFloat( PREF_REVIEW_VERSION, CommonData.GL_ReviewVersion, 2 );
+	  ObscuredPrefs.SetString( PREF_REVIEW_DAYTIME, DateTime.Now.ToString("yyyyMMdd"), DEF_ELITE_KEY_ACHIVE );
+	  ObscuredPrefs.SetFloat( PREF_REVIEW_VERSION, CommonData.GL_ReviewVersion, DEF_ELITE_KEY_ACHIVE );
    }
    //-----------------------------
    //　レビュー日付リセットチェック
@@ -646,8 +646,8 @@ public class PlayerPrefsManager : MonoBehaviour{
 	  // バージョンアップ！！
 	  if ( wkVer < CommonData.GL_ReviewVersion ) {
 		 GL_IsReview = false;
-		 ObscuredPrefs.SetString( PREF_REVIEW_DAYTIME, string.Empty , 2 );
-		 ObscuredPrefs.SetFloat( PREF_REVIEW_VERSION, 0f , 2 );
+		 ObscuredPrefs.SetString( PREF_REVIEW_DAYTIME, string.Empty , DEF_ELITE_KEY_ACHIVE );
+		 ObscuredPrefs.SetFloat( PREF_REVIEW_VERSION, 0f , DEF_ELITE_KEY_ACHIVE );
 	  }
    }
 
@@ -757,7 +757,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    //-----------------------------
    public void SetGameOverAdsCount( int count ){
 	  GL_AdsCount = count;
-	  ObscuredPrefs.SetInt( PREF_GAMEOVER_ADS_COUNT, GL_AdsCount, 0 );
+	  ObscuredPrefs.SetInt( PREF_GAMEOVER_ADS_COUNT, GL_AdsCount, DEF_ELITE_KEY_NORMAL );
    }
 
    //-----------------------------
@@ -795,7 +795,7 @@ public class PlayerPrefsManager : MonoBehaviour{
    public void SetTotalPoints(int points)
    {
 	  GL_TotalPoints = points;
-	  ObscuredPrefs.SetInt (PREF_TOTAL_POINTS, GL_TotalPoints, 2);
+	  ObscuredPrefs.SetInt (PREF_TOTAL_POINTS, GL_TotalPoints, DEF_ELITE_KEY_ACHIVE);
    }
 
    //-----------------------------
@@ -829,15 +829,15 @@ public class PlayerPrefsManager : MonoBehaviour{
 	  switch (mode) {
 	  case GAME_MODE.EASY:
 		 GL_EasyHighScore = highScore;
-		 ObscuredPrefs.SetInt (PREF_EASY_HIGHSCORE, GL_EasyHighScore, 2);
+		 ObscuredPrefs.SetInt (PREF_EASY_HIGHSCORE, GL_EasyHighScore, DEF_ELITE_KEY_ACHIVE);
 		 break;
 	  case GAME_MODE.NORMAL:
 		 GL_HighScore = highScore;
-		 ObscuredPrefs.SetInt( PREF_HIGH_SCORE, GL_HighScore, 2 );
+		 ObscuredPrefs.SetInt( PREF_HIGH_SCORE, GL_HighScore, DEF_ELITE_KEY_ACHIVE );
 		 break;
 	  case GAME_MODE.HARD:
 		 GL_HardHighScore = highScore;
-		 ObscuredPrefs.SetInt (PREF_HARD_HIGHSCORE, GL_HardHighScore, 2);
+		 ObscuredPrefs.SetInt (PREF_HARD_HIGHSCORE, GL_HardHighScore, DEF_ELITE_KEY_ACHIVE);
 		 break;
 	  }
    }
@@ -849,15 +849,15 @@ public class PlayerPrefsManager : MonoBehaviour{
 	  switch (mode) {
 	  case GAME_MODE.EASY:
 		 GL_EasyRanking = rank;
-		 ObscuredPrefs.SetInt (PREF_EASY_RANKING, GL_EasyRanking, 2);
+		 ObscuredPrefs.SetInt (PREF_EASY_RANKING, GL_EasyRanking, DEF_ELITE_KEY_ACHIVE);
 		 break;
 	  case GAME_MODE.NORMAL:
 		 GL_Ranking = rank;
-		 ObscuredPrefs.SetInt( PREF_RANKING, GL_Ranking, 2 );
+		 ObscuredPrefs.SetInt( PREF_RANKING, GL_Ranking, DEF_ELITE_KEY_ACHIVE );
 		 break;
 	  case GAME_MODE.HARD:
 		 GL_HardRanking = rank;
-		 ObscuredPrefs.SetInt (PREF_HARD_RANKING, GL_HardRanking, 2);
+		 ObscuredPrefs.SetInt (PREF_HARD_RANKING, GL_HardRanking, DEF_ELITE_KEY_ACHIVE);
 		 break;
 	  }
    }

@@ -75,9 +75,8 @@ public class PopupBannerPanel : PopupBaseController{
 		if(PV_AdsCon.GL_IsLoaded == true){
 			// The view is tracked only when an ad is actually loaded and shown.
 			CommonData.SendTrackEvent(TRACK_TYPE.VIEW_ADS_RECT);
-			// The 0.2 s delay matches DEF_OPEN_DURATION, so the banner appears once the panel has
-			// finished scaling in.
-			PV_AdsCon.BannerAdsShow(0.2f);
+			// The banner appears once the panel has finished scaling in.
+			PV_AdsCon.BannerAdsShow(DEF_OPEN_DURATION);
 		}
 	}
 

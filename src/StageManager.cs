@@ -303,7 +303,7 @@ public class StageManager : MonoBehaviour
 				//HARD専用のやつはIndex無視して強制発射左右指定
 				PATH_INDEX		arrow	= PATH_INDEX.TITLE;
 				// hard_arrow 1 picks STAGE_08, 2 picks STAGE_09, anything else TITLE; HARD-only
-				// pieces always tween over a fixed 1 second.
+				// pieces always tween over DEF_STAGE_MOVE_DURATION, not the given duration.
 				switch(hard_arrow)
 				{
 				case 1:
@@ -313,7 +313,7 @@ public class StageManager : MonoBehaviour
 					arrow			= PATH_INDEX.STAGE_09;
 					break;
 				}
-				GL_StagePath[i].MoveStageTransform(arrow,true,(1.0f),GL_Prefs.GL_GameMode);
+				GL_StagePath[i].MoveStageTransform(arrow,true,DEF_STAGE_MOVE_DURATION,GL_Prefs.GL_GameMode);
 
 			}
 			else if(index == PATH_INDEX.STAGE_01)

@@ -1467,7 +1467,6 @@ public class GameManager : SceneBase
                 yield break;
             }
 
-            // CHG_[01]
             SearchLockOn();     // ロックオン対象を探索
             
             if(GL_ChapterParam.Type == CHAPTER_TYPE.GAME)
